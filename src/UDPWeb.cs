@@ -1,0 +1,9 @@
+using System.Net.Sockets;
+using UnityEngine;
+
+/// <summary>
+/// Socket connection for web
+/// </summary>
+public class UDPWeb : UDPConnection
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to UDPConnection.
+/// </summary>
+public class UdpIphone : UDPConnection
+{
+}
