@@ -257,7 +257,7 @@ public abstract class BaseUDPConnection : MonoBehaviour
         byte[] rawHeader = new byte[2];
         rawHeader[0] = data [0];
         rawHeader [1] = data [1];
-        short packLen = SYSAZAClientUtil.byteArrayToShort(rawHeader);
+        int packLen = SYSAZAClientUtil.byteArrayToShort(rawHeader);
         if (packLen < 2 || packLen > data.Length)
         {
             return;

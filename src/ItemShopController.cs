@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections;
+using System.Linq;
+using GameManager.DB;
 using UnityEngine.UI;
 
 public class ItemShopController : MonoBehaviour
@@ -71,9 +73,10 @@ public class ItemShopController : MonoBehaviour
         if (_ballInfo.unlock_ball == 1)
         {
             BallManager.Instance().ChooseBall(IndexBall);
-            // Picking the ball clears its "new" badge only here; BallNewUnlock and the saved list
-            // keep the id.
+            // Picking the ball clears its "new" badge, in BallNewUnlock and in the saved list.
             ImgNew.SetActive(false);
+            BallManager.Instance().BallNewUnlock.Remove(IndexBall);
+            DataBaseLocal.SaveString(BallManager.KEY_NEW_BALL_ID, string.Concat(BallManager.Instance().BallNewUnlock.Select(id => "#" + id)));
         }
         else
         {

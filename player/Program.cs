@@ -1,0 +1,103 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays the engine's part: loads "Loading", then runs one command a line from standard input and
+/// a frame after each.
+/// </summary>
+public static class Program
+{
+    public const float FrameTime = 0.02f;
+
+    public static void Main()
+    {
+        Start();
+        string line;
+        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+        {
+            Run(line.Trim());
+            Engine.Frame(FrameTime);
+        }
+    }
+
+    public static void Start()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("Loading");
+        Engine.Frame(FrameTime);
+    }
+
+    public static void Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+        string command = words.Length > 0 ? words[0] : "";
+        if (command == "scene" && words.Length > 1)
+        {
+            SceneManager.LoadScene(line.Substring(6).Trim());
+        }
+        else if (command == "tap")
+        {
+            Engine.Tap();
+        }
+        else if (command == "wait" && words.Length > 1)
+        {
+            Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+        }
+        else if (command == "show")
+        {
+            Console.WriteLine("scene: " + Engine.SceneName);
+            foreach (Text text in Engine.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Text>()).Where(t => t != null))
+            {
+                Console.WriteLine(text.name + ": " + text.text);
+            }
+        }
+        else if ((command == "click" || command == "enter" || command == "hit") && words.Length > 2)
+        {
+            GameObject target = GameObject.Find(words[1]);
+            if (target == null)
+            {
+                Console.WriteLine("no object " + words[1]);
+            }
+            else if (command == "click")
+            {
+                target.SendMessage(words[2], words.Length > 3 ? words[3] : null);
+            }
+            else
+            {
+                Touch(target, words[2], command == "enter");
+            }
+        }
+        else
+        {
+            Console.WriteLine("unknown command: " + line);
+        }
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (float t = 0; t < seconds - FrameTime / 2; t += FrameTime) Engine.Frame(FrameTime);
+    }
+
+    /// <summary>
+    /// Delivers a contact from the first active object with the tag whose collider is enabled.
+    /// </summary>
+    public static void Touch(GameObject target, string tag, bool trigger)
+    {
+        Collider2D other = Engine.Objects.Where(g => g.tag == tag && g.activeInHierarchy).Select(g => g.GetComponent<Collider2D>()).FirstOrDefault(c => c != null && c.enabled);
+        if (other == null)
+        {
+            Console.WriteLine("no collider tagged " + tag);
+        }
+        else if (trigger)
+        {
+            Engine.Trigger(target, other);
+        }
+        else
+        {
+            Engine.Collide(target, other);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RimInfo : MonoBehaviour
+{
+    public int RimId;
+    public GameObject lockColider;
+}
