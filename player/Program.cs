@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -34,6 +35,7 @@ public static class Program
     {
         string[] words = line.Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
         string command = words.Length > 0 ? words[0] : "";
+        float seconds;
         if (command == "scene" && words.Length > 1)
         {
             SceneManager.LoadScene(line.Substring(6).Trim());
@@ -42,9 +44,9 @@ public static class Program
         {
             Engine.Tap();
         }
-        else if (command == "wait" && words.Length > 1)
+        else if (command == "wait" && words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
         {
-            Wait(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+            Wait(seconds);
         }
         else if (command == "show")
         {

@@ -138,31 +138,19 @@ public static class Scenes
         {
             net.AddComponent<RimInfo>();
             Make("HoldBall", rim, "HoldBall").AddComponent<Collider2D>();
-            var bird = ball.AddComponent<BirdClassic>();
-            bird.tapForce = 5;
-            bird.moveSpeed = 2;
-            bird.force = 1;
-            bird._canh1 = wing1;
-            bird._canh2 = wing2;
-            bird._canh1Temp = loose;
-            bird.mCamera = camera;
-            bird.map = (MapClassic)map;
-            bird.manager = manager;
-            bird.text = tapText;
         }
-        else
-        {
-            var bird = ball.AddComponent<Bird>();
-            bird.tapForce = 5;
-            bird.moveSpeed = 2;
-            bird._canh1 = wing1;
-            bird._canh2 = wing2;
-            bird._canh1Temp = loose;
-            bird.mCamera = camera;
-            bird.map = map;
-            bird.manager = manager;
-            bird.text = tapText;
-        }
+        // Bird and BirdClassic share their field names, as the editor sets them.
+        dynamic bird = classic ? (Component)ball.AddComponent<BirdClassic>() : ball.AddComponent<Bird>();
+        bird.tapForce = 5;
+        bird.moveSpeed = 2;
+        bird.force = 1;
+        bird._canh1 = wing1;
+        bird._canh2 = wing2;
+        bird._canh1Temp = loose;
+        bird.mCamera = camera;
+        bird.map = (dynamic)map;
+        bird.manager = manager;
+        bird.text = tapText;
     }
 
     private static GameObject Wing(string name, GameObject ball)

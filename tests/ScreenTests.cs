@@ -116,7 +116,7 @@ public class ScreenTests : GameTest
         Assert.Equal(2, manager.curScore);
         Assert.Equal("SWISH\nX2", TextOf("SwishText"));
         Assert.Equal("Sounds/swish", Find("SoundManager").GetComponent<AudioSource>().clip.name);
-        Assert.Equal(2, Engine.Objects.Count(g => g.name == "Rim(Clone)"));
+        Assert.Equal(new[] { 0, 1 }, Engine.Objects.Where(g => g.name == "Rim(Clone)").Select(g => g.GetComponent<RimInfo>().RimId));
 
         Play("hit Ball Ground", "enter Ball Net1", "hit Ball Rim2", "wait 1.1");
         Assert.Equal(3, manager.curScore);
