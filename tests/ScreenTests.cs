@@ -120,6 +120,7 @@ public class ScreenTests : GameTest
 
         Play("hit Ball Ground", "enter Ball Net1", "hit Ball Rim2", "wait 1.1");
         Assert.Equal(3, manager.curScore);
+        Assert.Equal(1, UnLockRim.PerfectCount);
         Assert.Equal(1, PlayerPrefs.GetInt(BallManager.KEY_PLAY_COUNT));
         Assert.Equal(3, PlayerPrefs.GetInt(BallManager.KEY_LAST_SCORE));
         Assert.Equal(3, PlayerPrefs.GetInt("user_hight_score"));
@@ -161,13 +162,17 @@ public class ScreenTests : GameTest
     [Fact]
     public void UnlockPopupComesBeforeTheEndPopup()
     {
+        PlayerPrefs.SetInt(BallManager.KEY_PLAY_COUNT, 2);
         StartLevel();
         Play("enter Ball Net1", "enter Ball Net1", "hit Ball Rim2", "wait 1.1");
         Assert.Equal(2, UnLockRim.PerfectCount);
         Assert.True(BallManager.Instance().GetUnlockBall(1));
-        Assert.Equal("#1", PlayerPrefs.GetString(BallManager.KEY_NEW_BALL_ID));
+        Assert.Equal("#1#3", PlayerPrefs.GetString(BallManager.KEY_NEW_BALL_ID));
         Assert.Equal("NEW BALL UNLOCKED!", TextOf("Info"));
-        Assert.Equal("Sprites/Balls/ball_1", Find("PopupNotifileUnlock(Clone)").GetComponentInChildren<Image>().sprite.name);
+        Image ball = Find("PopupNotifileUnlock(Clone)").GetComponentInChildren<Image>();
+        Assert.Equal("Sprites/Balls/ball_1", ball.sprite.name);
+        Play("click PopupNotifileUnlock(Clone) Close");
+        Assert.Equal("Sprites/Balls/ball_3", ball.sprite.name);
         Assert.False(Find("EndGame").activeSelf);
 
         Play("click PopupNotifileUnlock(Clone) Close");
