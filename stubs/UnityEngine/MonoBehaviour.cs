@@ -12,7 +12,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool started;
-        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+        private readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {

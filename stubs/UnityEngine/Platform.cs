@@ -166,8 +166,7 @@ namespace UnityEngine
 
         public T GetStatic<T>(string fieldName)
         {
-            PropertyInfo property = type.GetProperty(fieldName, BindingFlags.Static | BindingFlags.Public);
-            return Wrap<T>(property != null ? property.GetValue(null) : type.GetField(fieldName).GetValue(null));
+            return Wrap<T>(type.GetField(fieldName).GetValue(null));
         }
 
         private object Invoke(string methodName, object[] args)
