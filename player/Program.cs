@@ -78,7 +78,7 @@ public static class Program
         }
     }
 
-    public static void Wait(float seconds)
+    private static void Wait(float seconds)
     {
         for (float t = 0; t < seconds - FrameTime / 2; t += FrameTime) Engine.Frame(FrameTime);
     }
@@ -86,7 +86,7 @@ public static class Program
     /// <summary>
     /// Delivers a contact from the first active object with the tag whose collider is enabled.
     /// </summary>
-    public static void Touch(GameObject target, string tag, bool trigger)
+    private static void Touch(GameObject target, string tag, bool trigger)
     {
         Collider2D other = Engine.Objects.Where(g => g.tag == tag && g.activeInHierarchy).Select(g => g.GetComponent<Collider2D>()).FirstOrDefault(c => c != null && c.enabled);
         if (other == null)
