@@ -1,20 +1,26 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
+using GameManager.Config;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Plays the engine's part: loads "Loading", then runs one command a line from standard input and
-/// a frame after each.
+/// Plays the engine's part: starts the stand-in game server, loads "Loading", then runs one command
+/// a line from standard input and a frame after each.
 /// </summary>
 public static class Program
 {
     public const float FrameTime = 0.02f;
 
+    private static bool answered;
+
     public static void Main()
     {
+        new GameServer(GameConfigManager.Instance.Host, GameConfigManager.Instance.Port);
         Start();
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
@@ -72,10 +78,49 @@ public static class Program
                 Touch(target, words[2], command == "enter");
             }
         }
+        else if (command == "login" && words.Length > 2)
+        {
+            Login(words[1], words[2]);
+        }
         else
         {
             Console.WriteLine("unknown command: " + line);
         }
+    }
+
+    /// <summary>
+    /// Sends a login request and, while a network screen hands replies out, runs frames in real time
+    /// until its reply or an error comes, or 5 s have passed.
+    /// </summary>
+    private static void Login(string user, string device)
+    {
+        UDPAndroid connection = BaseUDPConnection.getInstance();
+        connection.UnRegisterMid(1);
+        connection.RegisterMid<AbsResponse>(1);
+        connection.OnParseDataComplete -= LoginReply;
+        connection.OnParseDataComplete += LoginReply;
+        connection.OnParseDataError -= LoginError;
+        connection.OnParseDataError += LoginError;
+        answered = false;
+        connection.sendRequest(RequestDataModel.loginData(user, device));
+        for (int i = 0; i < 250 && !answered && UDPConnection.GameReady; i++)
+        {
+            Engine.Frame(FrameTime);
+            Thread.Sleep((int)(FrameTime * 1000));
+        }
+    }
+
+    private static void LoginReply(int mid, object data)
+    {
+        if (mid != 1) return;
+        answered = true;
+        Console.WriteLine("login reply: " + JsonConvert.SerializeObject(((AbsResponse)data)._1));
+    }
+
+    private static void LoginError(int code, int mid, object message)
+    {
+        answered = true;
+        Console.WriteLine("error " + code + " (mid " + mid + "): " + message);
     }
 
     private static void Wait(float seconds)

@@ -69,7 +69,7 @@ public class UDPAndroid : UDPConnection
         }
         try
         {
-            nettyConnect.Call("onConnectServer", string.Empty, 0);
+            nettyConnect.Call("onConnectServer", GameManager.Config.GameConfigManager.Instance.Host, GameManager.Config.GameConfigManager.Instance.Port);
         }
         catch (Exception e)
         {

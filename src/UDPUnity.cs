@@ -38,7 +38,7 @@ public class UDPUnity : UDPConnection
             tcpClient.SendTimeout = 100;
             tcpClient.ReceiveTimeout = 100;
             // Connect is synchronous and blocks the main thread until it succeeds or fails.
-            tcpClient.Connect(string.Empty, 0);
+            tcpClient.Connect(GameManager.Config.GameConfigManager.Instance.Host, GameManager.Config.GameConfigManager.Instance.Port);
             onSocket_Connected();
         }
         catch (Exception e)

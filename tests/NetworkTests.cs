@@ -1,7 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using GameManager.Config;
 using GameManager.Model;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -9,6 +15,96 @@ using Xunit;
 
 public class NetworkTests : GameTest
 {
+    private static readonly GameServer Server = new GameServer(GameConfigManager.Instance.Host, 0);
+    private readonly List<object> replies = new List<object>();
+    private readonly List<string> errors = new List<string>();
+
+    public NetworkTests()
+    {
+        GameConfigManager.Instance.Port = Server.Port;
+    }
+
+    [Fact]
+    public void LoginsSentBeforeThePluginConnectsAreQueuedThenAnsweredTyped()
+    {
+        UDPAndroid connection = Listen(BaseUDPConnection.getInstance());
+        connection.sendRequest(RequestDataModel.loginData("ann", "d1"));
+        connection.sendRequest(RequestDataModel.loginData("bob", "d2"));
+        Assert.False(connection.Ready);
+        FramesUntil(() => replies.Count == 2);
+        Assert.Equal(new[] { "ann", "bob" }, replies.Select(r => (string)((JObject)Assert.IsType<AbsResponse>(r)._1)["b"]));
+        Assert.Empty(errors);
+    }
+
+    [Fact]
+    public void UDPUnityConnectsByTcpAndReadsTheReplyFrame()
+    {
+        UDPUnity connection = Listen(new GameObject("Network").AddComponent<UDPUnity>());
+        connection.sendRequest(RequestDataModel.loginData("ann", "d1"));
+        FramesUntil(() => replies.Count == 1);
+        Assert.True(connection.Ready);
+        Assert.Equal("d1", (string)((JObject)Assert.IsType<AbsResponse>(Assert.Single(replies))._1)["a"]);
+    }
+
+    [Fact]
+    public void ARefusedConnectionComesBackAsError99()
+    {
+        var closed = new TcpListener(IPAddress.Parse(GameConfigManager.Instance.Host), 0);
+        closed.Start();
+        GameConfigManager.Instance.Port = ((IPEndPoint)closed.LocalEndpoint).Port;
+        closed.Stop();
+        Listen(BaseUDPConnection.getInstance()).sendRequest(RequestDataModel.loginData("ann", "d1"));
+        Listen(new GameObject("Network").AddComponent<UDPUnity>()).sendRequest(RequestDataModel.loginData("bob", "d2"));
+        FramesUntil(() => errors.Count == 2);
+        Assert.Equal(new[] { "99 0", "99 0" }, errors);
+        Assert.Empty(replies);
+    }
+
+    [Fact]
+    public void WithNoNetworkTheRequestIsDroppedAndTheConnectionTornDown()
+    {
+        UDPAndroid connection = Listen(BaseUDPConnection.getInstance());
+        bool disconnected = false;
+        connection.OnDisconnect += reason => disconnected = true;
+        connection.sendRequest(RequestDataModel.loginData("ann", "d1"));
+        FramesUntil(() => replies.Count == 1);
+        Application.internetReachability = NetworkReachability.NotReachable;
+        try
+        {
+            connection.sendRequest(RequestDataModel.loginData("bob", "d2"));
+        }
+        finally
+        {
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        }
+        Assert.False(connection.Ready);
+        FramesUntil(() => disconnected);
+        Thread.Sleep(100);
+        Engine.Frame(0.02f);
+        Assert.True(disconnected);
+        Assert.Single(replies);
+    }
+
+    private T Listen<T>(T connection) where T : UDPConnection
+    {
+        connection.RegisterMid<AbsResponse>(1);
+        connection.OnParseDataComplete += (mid, data) => replies.Add(data);
+        connection.OnParseDataError += (code, mid, msg) => errors.Add(code + " " + mid);
+        UDPConnection.GameReady = true;
+        return connection;
+    }
+
+    /// <summary>
+    /// Runs frames in real time, as the network answers, until done or 5 s have passed.
+    /// </summary>
+    private static void FramesUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 250 && !done(); i++)
+        {
+            Engine.Frame(0.02f);
+            Thread.Sleep(20);
+        }
+    }
     [Fact]
     public void PackRequestPutsTheByteLengthBigEndianBeforeTheText()
     {

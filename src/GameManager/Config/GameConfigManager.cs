@@ -18,6 +18,10 @@ namespace GameManager.Config
             }
         }
 
+        public string Host { get; set; } = "127.0.0.1";
+
+        public int Port { get; set; } = 9933;
+
         public int Version
         {
             get { return RequestDataModel.VERSION; }
