@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -58,37 +60,60 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Kept in memory; a missing key reads 0 or "".
+    /// Kept in PlayerPrefs.json beside the build, read at first use and written on each change;
+    /// a missing key reads 0 or "".
     /// </summary>
     public static class PlayerPrefs
     {
-        private static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+        private static readonly string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PlayerPrefs.json");
+        private static Dictionary<string, object> prefs;
+
+        private static Dictionary<string, object> Prefs
+        {
+            get
+            {
+                if (prefs == null)
+                    prefs = File.Exists(file)
+                        ? JObject.Parse(File.ReadAllText(file)).Properties().ToDictionary(p => p.Name,
+                            p => p.Value.Type == JTokenType.Integer ? (object)p.Value.Value<int>() : p.Value.Value<string>())
+                        : new Dictionary<string, object>();
+                return prefs;
+            }
+        }
 
         public static int GetInt(string key)
         {
             object value;
-            return prefs.TryGetValue(key, out value) && value is int ? (int)value : 0;
+            return Prefs.TryGetValue(key, out value) && value is int ? (int)value : 0;
         }
 
         public static void SetInt(string key, int value)
         {
-            prefs[key] = value;
+            Prefs[key] = value;
+            Save();
         }
 
         public static string GetString(string key)
         {
             object value;
-            return prefs.TryGetValue(key, out value) && value is string ? (string)value : "";
+            return Prefs.TryGetValue(key, out value) && value is string ? (string)value : "";
         }
 
         public static void SetString(string key, string value)
         {
-            prefs[key] = value;
+            Prefs[key] = value;
+            Save();
         }
 
         public static void DeleteAll()
         {
-            prefs.Clear();
+            Prefs.Clear();
+            Save();
+        }
+
+        private static void Save()
+        {
+            File.WriteAllText(file, JsonConvert.SerializeObject(prefs));
         }
     }
 
