@@ -30,7 +30,7 @@ public class ItemShopController : MonoBehaviour
     void Start()
     {
         // Returns null when the id is not in the loaded list or the list has not loaded yet;
-        // InitBall allows for that, ChooseBall does not.
+        // InitBall and ChooseBall allow for that.
         _ballInfo = BallManager.Instance().GetBallWithId(IndexBall);
         InitBall();
         StartCoroutine(BallSelected());
@@ -70,6 +70,10 @@ public class ItemShopController : MonoBehaviour
 
     public void ChooseBall()
     {
+        if (_ballInfo == null)
+        {
+            return;
+        }
         if (_ballInfo.unlock_ball == 1)
         {
             BallManager.Instance().ChooseBall(IndexBall);

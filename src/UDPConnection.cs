@@ -76,8 +76,11 @@ public class UDPConnection : BaseUDPConnection
 
         for (int i = 0; i < root.res.Count; i++)
         {
-            // Enqueue is not locked, while Update dequeues under SyncRoot.
-            ListRespone.Enqueue(root.res[i]);
+            // Replies come on the read thread while Update dequeues on the main thread.
+            lock (ListRespone.SyncRoot)
+            {
+                ListRespone.Enqueue(root.res[i]);
+            }
         }
     }
 

@@ -14,6 +14,7 @@ public class UDPUnity : UDPConnection
 
     protected NetworkStream mStream;
     private Thread SocketThread;
+    private List<byte> receivedData = new List<byte>();
 
     public UDPUnity()
     {
@@ -24,6 +25,10 @@ public class UDPUnity : UDPConnection
     {
         base.disconnectServer();
         stopServer();
+        lock (receivedData)
+        {
+            receivedData.Clear();
+        }
     }
     /// <summary>
     /// base.setupSocket() only creates an iterator and does not run its body.
@@ -44,6 +49,7 @@ public class UDPUnity : UDPConnection
         catch (Exception e)
         {
             MPHelper.DebugLog("Socket error:" + e.Message);
+            tcpClient.Close();
             pasterDataResponse("{\"res\":[{\"0\":99, \"9\":0, \"2\":\"Kết nối với máy chủ bị lỗi, vui lòng đăng nhập lại để tiếp tục chơi.\", \"msg\":\"Kết nối với máy chủ bị lỗi, vui lòng đăng nhập lại để tiếp tục chơi.\"}]}");
         }
         yield return null;
@@ -205,8 +211,7 @@ public class UDPUnity : UDPConnection
             state.workSocket = tcpClient;
             lock (mStream)
             {
-                // Reads at most 1024 bytes; a longer packet or two packets together arrive in one
-                // buffer without being split.
+                // Reads at most 1024 bytes; HandleSocketReceiveData joins and splits the frames.
                 mStream.BeginRead(state.buffer, 0, 1024, new AsyncCallback(HandleSocketReceiveData), state);
             }
         }
@@ -219,27 +224,47 @@ public class UDPUnity : UDPConnection
 
     public override void HandleSocketReceiveData(IAsyncResult ar)
     {
-        isWaitingReviceData = false;
         StateObject state = (StateObject)ar.AsyncState;
         TcpClient handler = state.workSocket;
         // Read data from the remote device.
         int bytesRead = handler.GetStream().EndRead(ar);
-        // Reads of fewer than 2 bytes are dropped, because they cannot hold a length header.
-        if (bytesRead < 2)
+        // An empty read means the server closed the connection.
+        if (bytesRead < 1)
         {
+            isWaitingReviceData = false;
             state = null;
             return;
         }
-        processResponse(state.buffer);
+        // A frame may span reads and a read may hold several frames: the bytes are kept in order
+        // and each whole frame is handled, the rest waits for the next read, which starts only
+        // once these bytes are kept.
+        lock (receivedData)
+        {
+            receivedData.AddRange(new ArraySegment<byte>(state.buffer, 0, bytesRead));
+            isWaitingReviceData = false;
+            while (receivedData.Count >= 2)
+            {
+                // A length under 2 is taken as the bare header, which processResponse drops.
+                int packLen = Math.Max(2, SYSAZAClientUtil.byteArrayToShort(new byte[] { receivedData[0], receivedData[1] }));
+                if (packLen > receivedData.Count)
+                {
+                    break;
+                }
+                processResponse(receivedData.GetRange(0, packLen).ToArray());
+                receivedData.RemoveRange(0, packLen);
+            }
+        }
     }
 
     public override void stopServer()
     {
         if (SocketThread != null)
         {
-            // Thread.Abort is called from the polling thread itself when its loop ends.
-            SocketThread.Abort();
+            // Thread.Abort is called from the polling thread itself when its loop ends, and ends
+            // that thread at once, so the field is cleared first.
+            Thread thread = SocketThread;
             SocketThread = null;
+            thread.Abort();
         }
     }
 }

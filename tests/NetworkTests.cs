@@ -37,13 +37,16 @@ public class NetworkTests : GameTest
     }
 
     [Fact]
-    public void UDPUnityConnectsByTcpAndReadsTheReplyFrame()
+    public void UDPUnityConnectsByTcpAndReadsEachReplyFrameWhole()
     {
+        var random = new System.Random(1);
+        string device = new string(Enumerable.Range(0, 3000).Select(i => (char)random.Next('a', 'z' + 1)).ToArray());
         UDPUnity connection = Listen(new GameObject("Network").AddComponent<UDPUnity>());
-        connection.sendRequest(RequestDataModel.loginData("ann", "d1"));
-        FramesUntil(() => replies.Count == 1);
+        connection.sendRequest(RequestDataModel.loginData("ann", device));
+        connection.sendRequest(RequestDataModel.loginData("bob", "d2"));
+        FramesUntil(() => replies.Count == 2);
         Assert.True(connection.Ready);
-        Assert.Equal("d1", (string)((JObject)Assert.IsType<AbsResponse>(Assert.Single(replies))._1)["a"]);
+        Assert.Equal(new[] { device, "d2" }, replies.Select(r => (string)((JObject)Assert.IsType<AbsResponse>(r)._1)["a"]));
     }
 
     [Fact]
@@ -83,6 +86,20 @@ public class NetworkTests : GameTest
         Engine.Frame(0.02f);
         Assert.True(disconnected);
         Assert.Single(replies);
+    }
+
+    [Fact]
+    public void RepliesQueuedOnTheReadThreadDuringFramesAreEachHandedOutOnce()
+    {
+        UDPAndroid connection = Listen(BaseUDPConnection.getInstance());
+        string batch = "{\"res\":[" + string.Join(",", Enumerable.Repeat("{\"0\":1,\"9\":1}", 5000)) + "]}";
+        var reader = new Thread(() => { for (int i = 0; i < 4; i++) connection.pasterDataResponse(batch); });
+        reader.Start();
+        while (reader.IsAlive || connection.ListRespone.Count > 0)
+        {
+            connection.Update();
+        }
+        Assert.Equal(20000, replies.Count);
     }
 
     private T Listen<T>(T connection) where T : UDPConnection
