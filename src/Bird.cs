@@ -144,8 +144,9 @@ public class Bird : MonoBehaviour {
         //Ball die after first play
         if (isDead)
         {
-            // Later calls come from collisions, which do not check isDead. The ball is pushed at
-            // twice moveSpeed in its x direction, e.g. 3 and -0.5 give -6.
+            // Runs right after the first death and on each later collision, which does not check
+            // isDead. The ball is pushed at twice moveSpeed in its x direction, e.g. 3 and -0.5
+            // give -6.
             float force_y = thisRigidbody.velocity.y;
             float force_x = thisRigidbody.velocity.x;
             float X = (force_x > 0) ? moveSpeed : -moveSpeed;
@@ -177,6 +178,8 @@ public class Bird : MonoBehaviour {
         IsAddTorque = false;
 		LeaderboardAndroid.Instance.PostHeightScore(manager.curScore);
         StartCoroutine("DieGui");
+        // The dead branch drops both wings at once.
+        Die();
     }
     IEnumerator DieGui()
     {

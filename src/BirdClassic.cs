@@ -155,6 +155,8 @@ public class BirdClassic : MonoBehaviour {
         IsAddTorque = false;
 		LeaderboardAndroid.Instance.PostHeightClassic(manager.curScore);
         StartCoroutine("DieGui");
+        // The dead branch drops both wings at once.
+        Die();
     }
     IEnumerator DieGui()
     {

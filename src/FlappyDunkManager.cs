@@ -182,6 +182,7 @@ public class FlappyDunkManager : IGameController
 
 	public void PauseGameAction (bool pause)
 	{
+		popupPause.SetActive (pause);
 		if (pause) {
 			GameState = State.GAMEPAUSE;
 			Time.timeScale = 0;

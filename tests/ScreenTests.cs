@@ -151,12 +151,14 @@ public class ScreenTests : GameTest
         Play("wait 1");
         Assert.Equal(IGameController.State.GAMEPAUSE, IGameController.GameState);
         Assert.False(Find("Pause").activeSelf);
+        Assert.True(Find("PopupPause").activeSelf);
         Assert.Equal(paused.y, Find("Ball").transform.position.y);
 
         Play("tap", "wait 0.1");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(IGameController.State.GAMEPLAYING, IGameController.GameState);
         Assert.True(Find("Pause").activeSelf);
+        Assert.False(Find("PopupPause").activeSelf);
     }
 
     [Fact]
@@ -244,7 +246,7 @@ public class ScreenTests : GameTest
         Play("hit Wing1 Ground", "wait 1.1");
         Assert.True(wing.angularVelocity < 0);
 
-        Play("hit Ball Rim2", "hit Ball Rim2");
+        Play("hit Ball Rim2");
         Rigidbody2D loose = Find("LooseWing(Clone)").GetComponent<Rigidbody2D>();
         float speed = loose.velocity.x;
         Assert.InRange(System.Math.Abs(speed), 2, 3);
