@@ -164,7 +164,7 @@ public class BirdClassic : MonoBehaviour {
         // Shares the play-count key with the other mode, so both add to the same total. The last
         // score goes under a separate key.
         GameManager.DB.DataBaseLocal.SaveInt(BallManager.KEY_PLAY_COUNT, manager.PlayedNumber);
-        GameManager.DB.DataBaseLocal.SaveInt("last_score_classic", manager.curScore);
+        GameManager.DB.DataBaseLocal.SaveInt(ChallengesController.KEY_LAST_SCORE_CLASSIC, manager.curScore);
         yield return new WaitForSeconds(0.5f);
         // Passes 0 in place of the swish count.
         BallManager.Instance().CheckUnlockBall(manager.curScore, manager.PlayedNumber, 0);

@@ -37,9 +37,9 @@ public class EndGameController : MonoBehaviour
         }
         else if (IGameController.GameMode == IGameController.Mode.CLASSIC)
         {
-            int lastClassic = DataBaseLocal.GetInt("last_score_classic");
+            int lastClassic = DataBaseLocal.GetInt(ChallengesController.KEY_LAST_SCORE_CLASSIC);
             Score.text = lastClassic.ToString();
-            bool isRecord = lastClassic > 0 && lastClassic >= DataBaseLocal.GetInt("high_score_classic");
+            bool isRecord = lastClassic > 0 && lastClassic >= DataBaseLocal.GetInt(ChallengesController.KEY_HIGHT_SCORE_CLASSIC);
             NewRecord.SetActive(isRecord);
             AnimationRC.SetActive(isRecord);
         }

@@ -49,7 +49,7 @@ public class FlappyDunkManager : IGameController
 			if (GameMode == Mode.SIGNERPLAYER) {
 				GameManager.DB.DataBaseLocal.SaveInt ("user_hight_score", highscore);
             } else if (GameMode == Mode.CLASSIC) {
-				GameManager.DB.DataBaseLocal.SaveInt ("high_score_classic", highscore);
+				GameManager.DB.DataBaseLocal.SaveInt (ChallengesController.KEY_HIGHT_SCORE_CLASSIC, highscore);
             }
 		}
 
@@ -118,7 +118,7 @@ public class FlappyDunkManager : IGameController
 		if (GameMode == Mode.SIGNERPLAYER) {
 			highscore = GameManager.DB.DataBaseLocal.GetInt ("user_hight_score");
 		} else if (GameMode == Mode.CLASSIC) {
-			highscore = GameManager.DB.DataBaseLocal.GetInt ("high_score_classic");
+			highscore = GameManager.DB.DataBaseLocal.GetInt (ChallengesController.KEY_HIGHT_SCORE_CLASSIC);
 		}
 	}
 

@@ -35,7 +35,7 @@ public class HomController : IGameController
 		// Sends the saved best scores every time the home screen opens, whether they changed or
 		// not.
 		LeaderboardAndroid.Instance.PostHeightScore (DataBaseLocal.GetInt ("user_hight_score"));
-		LeaderboardAndroid.Instance.PostHeightClassic (DataBaseLocal.GetInt ("high_score_classic"));
+		LeaderboardAndroid.Instance.PostHeightClassic (DataBaseLocal.GetInt (ChallengesController.KEY_HIGHT_SCORE_CLASSIC));
 
 	}
 

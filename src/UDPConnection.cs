@@ -92,7 +92,7 @@ public class UDPConnection : BaseUDPConnection
         // Code 1 means success; any other code goes to OnParseDataError with the server message.
         switch (iCode)
         {
-            case 1:
+            case NetworkKey.RESPONSE_SUCCESS:
                 int iopCode = code.Mid;
                 try
                 {
@@ -110,8 +110,8 @@ public class UDPConnection : BaseUDPConnection
                     OnParseDataError(code.Code, iopCode, ex.ToString());
                 }
                 break;
-            case 0:
-            case 2:
+            case NetworkKey.RESPONSE_ERROR:
+            case NetworkKey.RESPONSE_OTHER:
                 OnParseDataError(code.Code, code.Mid, code.Msg);
                 break;
             default:

@@ -211,8 +211,8 @@ public class UDPUnity : UDPConnection
             state.workSocket = tcpClient;
             lock (mStream)
             {
-                // Reads at most 1024 bytes; HandleSocketReceiveData joins and splits the frames.
-                mStream.BeginRead(state.buffer, 0, 1024, new AsyncCallback(HandleSocketReceiveData), state);
+                // Reads at most one buffer; HandleSocketReceiveData joins and splits the frames.
+                mStream.BeginRead(state.buffer, 0, StateObject.BUFFER_SIZE, new AsyncCallback(HandleSocketReceiveData), state);
             }
         }
         catch (System.Exception e)
