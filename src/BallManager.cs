@@ -73,8 +73,7 @@ public class BallManager : MonoBehaviour
         {
             dataAsJson = File.ReadAllText(filePath);
         }
-        RootAll rpData =
-            (RootAll) Newtonsoft.Json.JsonConvert.DeserializeObject(dataAsJson, typeof (RootAll));
+        RootAll rpData = JsonConvert.DeserializeObject<RootAll>(dataAsJson);
         AllBall = rpData.res;
 
         for (int i = 0; i < AllBall.Count; i++)

@@ -136,8 +136,7 @@ public abstract class BaseUDPConnection : MonoBehaviour
     /// </summary>
     public virtual void StartSendToServer(byte[] buff)
     {
-        bool ready = socketReady;
-        if (!ready)
+        if (!socketReady)
         {
             if (!queueData.Contains(buff))
             {

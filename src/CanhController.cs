@@ -38,7 +38,7 @@ public class CanhController : MonoBehaviour
 			// Tilts nose-down only once falling faster than 0.05; the angle grows with fall speed,
 			// e.g. y = -10 gives 40 degrees.
 			if (velocity.y < -0.05) {
-				transform.rotation = Quaternion.RotateTowards (Quaternion.Euler (0, 0, 0), Quaternion.Euler (0, 0, -90), -GetComponent<Rigidbody2D> ().velocity.y * 4);
+				transform.rotation = Quaternion.RotateTowards (Quaternion.Euler (0, 0, 0), Quaternion.Euler (0, 0, -90), -velocity.y * 4);
 			}
 		}
 	}
@@ -77,9 +77,7 @@ public class CanhController : MonoBehaviour
 	public  IEnumerator AddTorque ()
 	{
 		yield return new WaitForSeconds (1);
-		float speedUpgradeTemp = (50.0f);
-
-		float realSpeedCoef = speedUpgradeTemp / 70.0f;
+		float realSpeedCoef = 50.0f / 70.0f;
 		float total = force * realSpeedCoef;
 		if (total != 0) {
 			thisRigidbody.AddTorque (-total);

@@ -207,7 +207,7 @@ class SYSAZAClientUtil
                     {
                         // The header is read from buffer[0] and buffer[1], not from offset, so
                         // this only works with offset 0.
-                        size = SYSAZAClientUtil.byteArrayToShort(new byte[] { buffer[0], buffer[1] }) + 2;
+                        size = byteArrayToShort(new byte[] { buffer[0], buffer[1] }) + 2;
                     }
                     sizeCheck = true;
                 }

@@ -51,7 +51,7 @@ public class UDPConnection : BaseUDPConnection
     /// </summary>
     public void Update()
     {
-        if (ListRespone.Count > 0 && UDPConnection.GameReady == true)
+        if (ListRespone.Count > 0 && GameReady)
         {
             lock (ListRespone.SyncRoot)
             {
@@ -72,7 +72,7 @@ public class UDPConnection : BaseUDPConnection
 
         // Throws on invalid JSON, and root.res is null when "res" is missing, which makes the loop
         // below throw.
-        RootResponse root = (RootResponse)JsonConvert.DeserializeObject(response, typeof(RootResponse));
+        RootResponse root = JsonConvert.DeserializeObject<RootResponse>(response);
 
         for (int i = 0; i < root.res.Count; i++)
         {
@@ -86,7 +86,7 @@ public class UDPConnection : BaseUDPConnection
 
     private void ProgressResponse(object data)
     {
-        CodeResponse code = (CodeResponse)JsonConvert.DeserializeObject(data.ToString(), typeof(CodeResponse));
+        CodeResponse code = JsonConvert.DeserializeObject<CodeResponse>(data.ToString());
 
         int iCode = code.Code;
         // Code 1 means success; any other code goes to OnParseDataError with the server message.
