@@ -253,14 +253,14 @@ public class BallManager : MonoBehaviour
         return true;
     }
 
-    private IEnumerator ShowAllUIUnlockBall(List<BallInfo> tempLs)
+    private IEnumerator ShowAllUIUnlockBall(List<BallInfo> balls)
     {
         // With nothing newly unlocked the end game is shown straight away; otherwise the unlock
         // popup is shown after 0.5 s.
-        bool ShowGameOver = tempLs.Count <= 0;
+        bool ShowGameOver = balls.Count <= 0;
         if (ShowGameOver) NotificationCenter.DefaultCenter().PostNotification(this, "ShowEndGame");
         yield return new WaitForSeconds(0.5f);
-        if (tempLs.Count > 0)
+        if (balls.Count > 0)
         {
             if (PrefabUnlockBall == null)
             {
@@ -268,8 +268,8 @@ public class BallManager : MonoBehaviour
                     Instantiate(PrefabUnlockTemp);
             }
             PrefabUnlockBall.SetActive(true);
-            Debug.Log(tempLs.Count);
-            PrefabUnlockBall.GetComponent<UnlockNewBallController>().UpdateBall(tempLs);
+            Debug.Log(balls.Count);
+            PrefabUnlockBall.GetComponent<UnlockNewBallController>().UpdateBall(balls);
         }
     }
 }

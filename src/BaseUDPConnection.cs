@@ -75,7 +75,7 @@ public abstract class BaseUDPConnection : MonoBehaviour
     /// vi can phai co co che dong bo hoa de tranh viec setup tcpclient
     /// nhieu lan, dan toi dong ket noi hoac special event -> pending ket noi
     /// </summary>
-    protected bool mIsSettupTingNetwok = false;
+    protected bool mIsSettingUpNetwork = false;
     #region variables for upload data
     protected DateTime mLast_GC_Collection = DateTime.Now;
     protected DateTime mLast_Request_Time = DateTime.Now;
@@ -90,7 +90,7 @@ public abstract class BaseUDPConnection : MonoBehaviour
         MPHelper.DebugLog("[UDPConnection2] ===> disconnectServer");
         isWaitingReviceData = false;
         socketReady = false;
-        mIsSettupTingNetwok = false;
+        mIsSettingUpNetwork = false;
         if (tcpClient != null)
         {
             tcpClient.Close();
@@ -110,13 +110,13 @@ public abstract class BaseUDPConnection : MonoBehaviour
     /// </summary>
     public virtual IEnumerator setupSocket()
     {
-        if (mIsSettupTingNetwok)
+        if (mIsSettingUpNetwork)
         {
             yield return null;
         }
         else
         {
-            mIsSettupTingNetwok = true;
+            mIsSettingUpNetwork = true;
         }
     }
     public virtual void setWebSocket(TcpClient ws)
@@ -125,7 +125,7 @@ public abstract class BaseUDPConnection : MonoBehaviour
 
     public virtual void onSocket_Connected()
     {
-        mIsSettupTingNetwok = false;
+        mIsSettingUpNetwork = false;
         mStatus = StateNetwork.CONNECTED;
         socketReady = true;
     }
@@ -142,7 +142,7 @@ public abstract class BaseUDPConnection : MonoBehaviour
             {
                 queueData.Add(buff);
             }
-            if (!mIsSettupTingNetwok)
+            if (!mIsSettingUpNetwork)
             {
                 StartCoroutine(setupSocket());
             }

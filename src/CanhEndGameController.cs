@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CanhEndGameController : MonoBehaviour {
     bool IsCollision = false;
-    float tiem = 2;
+    float timeLeft = 2;
     // Use this for initialization
     void Start () {
 		
@@ -16,8 +16,8 @@ public class CanhEndGameController : MonoBehaviour {
 	void Update () {
 		if (IsCollision)
         {
-            tiem -= Time.deltaTime;
-            if (tiem <= 0)
+            timeLeft -= Time.deltaTime;
+            if (timeLeft <= 0)
             {
                 OnDisableCol();
                 IsCollision = false;

@@ -44,8 +44,8 @@ public class Example : IGameNetworkController
                 // This cast only works because mid 99 is registered with BaseResponse<Item> in
                 // OnRegisterMid.
                 BaseResponse<Item> response = (BaseResponse<Item>)Data;
-                Item temp = response._1;
-                Test.text = Time.deltaTime + ": " + temp.name;
+                Item item = response._1;
+                Test.text = Time.deltaTime + ": " + item.name;
                 break;
             default:
                 break;

@@ -157,13 +157,13 @@ public class FlappyDunkManager : IGameController
 	{
         
 
-        var tempZ = Instantiate(switchPrefab);
-        tempZ.transform.SetParent(lblScore.transform.parent);
-        tempZ.transform.localScale = new Vector3(1, 1, 1);
-        tempZ.transform.localPosition = new Vector3(0, 50, 0);
-        tempZ.GetComponentInChildren<Text> ().text = "SWISH\nX" + CurrentSwish.ToString ();
+        var swishLabel = Instantiate(switchPrefab);
+        swishLabel.transform.SetParent(lblScore.transform.parent);
+        swishLabel.transform.localScale = new Vector3(1, 1, 1);
+        swishLabel.transform.localPosition = new Vector3(0, 50, 0);
+        swishLabel.GetComponentInChildren<Text> ().text = "SWISH\nX" + CurrentSwish.ToString ();
         // The swish label removes itself after two seconds.
-        Destroy(tempZ, 2);
+        Destroy(swishLabel, 2);
 	}
 
 	public override void OnStartGame ()

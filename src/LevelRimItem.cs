@@ -110,9 +110,9 @@ public class LevelRimItem : MonoBehaviour {
 				i = 0;
 				rate = -rate;
 			}
-			float detal = 0.2f * rate;
-			i += detal;
-			z += detal;
+			float delta = 0.2f * rate;
+			i += delta;
+			z += delta;
 			this.gameObject.transform.rotation = Quaternion.Euler (0, 0, z);
 			yield return new WaitForSeconds (delay);
 		}

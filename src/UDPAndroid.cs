@@ -35,9 +35,9 @@ public class UDPAndroid : UDPConnection
             objActivity = objClass.GetStatic<AndroidJavaObject>("currentActivity");
         }
 
-        using (AndroidJavaClass ofriendClass = new AndroidJavaClass("com.spinner.GameNetworkProxy"))
+        using (AndroidJavaClass proxyClass = new AndroidJavaClass("com.spinner.GameNetworkProxy"))
         {
-            nettyConnect = ofriendClass.CallStatic<AndroidJavaObject>("instance");
+            nettyConnect = proxyClass.CallStatic<AndroidJavaObject>("instance");
             nettyConnect.Call("setContext", objActivity);
         }
         // The native side calls back using this name, so renaming the GameObject breaks callbacks.
@@ -50,7 +50,7 @@ public class UDPAndroid : UDPConnection
 
         isWaitingReviceData = false;
         socketReady = false;
-        mIsSettupTingNetwok = false;
+        mIsSettingUpNetwork = false;
         queueData.Clear();
 
         nettyConnect.Call("DisconnectServer");
@@ -59,13 +59,13 @@ public class UDPAndroid : UDPConnection
     public override IEnumerator setupSocket()
     {
         // If a setup is already running this only yields one frame, then connects again anyway.
-        if (mIsSettupTingNetwok)
+        if (mIsSettingUpNetwork)
         {
             yield return null;
         }
         else
         {
-            mIsSettupTingNetwok = true;
+            mIsSettingUpNetwork = true;
         }
         try
         {
@@ -85,7 +85,7 @@ public class UDPAndroid : UDPConnection
     /// </summary>
     public override void onSocket_Connected()
     {
-        mIsSettupTingNetwok = false;
+        mIsSettingUpNetwork = false;
         mStatus = StateNetwork.CONNECTED;
         socketReady = true;
 
@@ -109,7 +109,7 @@ public class UDPAndroid : UDPConnection
             {
                 queueData.Add(buff);
             }
-            if (mIsSettupTingNetwok == false)
+            if (mIsSettingUpNetwork == false)
             {
                 StartCoroutine(setupSocket());
             }
@@ -157,7 +157,7 @@ public class UDPAndroid : UDPConnection
 
         isWaitingReviceData = false;
         socketReady = false;
-        mIsSettupTingNetwok = false;
+        mIsSettingUpNetwork = false;
         queueData.Clear();
     }
     public void OnReceiveData(string data)

@@ -100,8 +100,8 @@ public class UDPConnection : BaseUDPConnection
                     // event.
                     if (MapMidType.ContainsKey(iopCode))
                     {
-                        System.Type byte_Type = MapMidType[iopCode];
-                        object Response = JsonConvert.DeserializeObject(data.ToString(), byte_Type);
+                        System.Type responseType = MapMidType[iopCode];
+                        object Response = JsonConvert.DeserializeObject(data.ToString(), responseType);
                         OnParseDataComplete(iopCode, Response);
                     }
                 }

@@ -127,7 +127,7 @@ public class UDPUnity : UDPConnection
             {
                 queueData.Add(buff);
             }
-            if (mIsSettupTingNetwok == false)
+            if (mIsSettingUpNetwork == false)
             {
                 StartCoroutine(setupSocket());
             }
